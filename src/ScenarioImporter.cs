@@ -51,8 +51,8 @@ public class ScenarioImporter : MonoBehaviour
     /// pathToFileList - the path of the file list of scenarios, used by the Git API to get the file names. Must end with "/"
     /// pathToServer - the path of the server to get the json objects
     /// </summary>
-    private string pathToFileList = @"https://api.github.com/repos/example-owner/SeriousGameData/contents/";
-    private string pathToServer = @"https://raw.githubusercontent.com/example-owner/SeriousGameData/master/";
+    public string pathToFileList = @"https://api.github.com/repos/example-owner/SeriousGameData/contents/";
+    public string pathToServer = @"https://raw.githubusercontent.com/example-owner/SeriousGameData/master/";
     public bool importScenarios = true;
     
     private void Start()

@@ -79,6 +79,10 @@ namespace Assets.Scripts
             // Setting the phase number
             phaseNum = 1;
 
+            // No shield is placed yet.
+            tableShieldLoc = -1;
+            ceilingShieldLoc = -1;
+
             // Setting the phase info
             currentPhase = new PhaseInfo(phaseNum);
 
