@@ -49,7 +49,7 @@ public class GameTests
         return machine;
     }
 
-    internal static float Tab(UserInfo user, int tab, Score.ElementNames element) { return user.GetScore().phaseScores[tab][element]; }
+    private static float Tab(UserInfo user, int tab, Score.ElementNames element) { return user.GetScore().phaseScores[tab][element]; }
 
     [Fact]
     public void GearAndPlacementsAreScored()
