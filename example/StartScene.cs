@@ -54,9 +54,9 @@ public static class StartScene
         importer.animator = startMenu.GetComponent<Animator>();
         importer.blackBackground = Make("BlackBackground", startMenu.transform);
         Label(importer.blackBackground.transform, "Radiation safety in fluoroscopy");
-        importer.startButton = MakeButton(importer.blackBackground.transform, "Start");
-        importer.welcomeScreen = Make("WelcomeScreen", canvas);
+        importer.welcomeScreen = Make("WelcomeScreen", importer.blackBackground.transform);
         Label(importer.welcomeScreen.transform, "Welcome");
+        importer.startButton = MakeButton(importer.welcomeScreen.transform, "Start");
         importer.welcomeScreen.SetActive(false);
 
         importer.scenarioSelectionScreen = Make("ScenarioSelectionScreen", importer.blackBackground.transform, typeof(ScenarioSelectionScreen));

@@ -115,6 +115,7 @@ public class ScenarioImporter : MonoBehaviour
             // With no list the default scenario is the only choice, so the pop-up gives no option
             // to cancel.
             startButton.onClick.AddListener(() => { errorPopUp.Show("Retrival of scenarios failed.\nDefault scenario will be loaded\n(Endovascular Aneurysm Repair).", () => { StartGame(); welcomeScreen.SetActive(true); }, false); });
+            welcomeScreen.SetActive(true);
             Debug.LogWarning("Retrival of scenarios failed: " + www.error);
         }
     }

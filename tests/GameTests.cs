@@ -261,7 +261,7 @@ public class GameTests
         Settle();
         Assert.True(Click("Start"));
         Settle();
-        Assert.Equal(new[] { "Surgeon", "Nurse", "Techinician" }, Showing().Skip(1));
+        Assert.Equal(new[] { "Surgeon", "Nurse", "Techinician" }, Showing());
 
         Transform surgeon = GameObject.Find("Surgeon_1").transform;
         Vector3 technicianPlace = GameObject.Find("Techinician_3").transform.position;
