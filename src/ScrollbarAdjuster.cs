@@ -26,9 +26,8 @@ public class ScrollbarAdjuster : MonoBehaviour
 	private void AdjustElement()
 	{
 		GetComponent<Scrollbar>().interactable = false; //this line remove the highlight on selection
-		// This uses the first Image found, so the order of objects in the hierarchy decides which
-		// one is hidden.
-		GetComponentInChildren<Image>().color = new Color(0,0,0,0); //alpha = 0 <==> transparent
+		// The scroll bar's own Image is found first; the next one, in its children, is the handle's.
+		GetComponentsInChildren<Image>()[1].color = new Color(0,0,0,0); //alpha = 0 <==> transparent
 		GetComponent<Image>().color = new Color(0, 0, 0, 0); //alpha = 0 <==> transparent
 	}
 }

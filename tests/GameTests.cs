@@ -316,9 +316,11 @@ public class GameTests
         Screen.dpi = 400;
         new GameObject("ScreenAdjuster", typeof(ScreenAdjuster));
         GameObject scrollbar = new GameObject("Scrollbar", typeof(Image), typeof(Scrollbar), typeof(ScrollbarAdjuster));
+        Image handle = Make("Handle", scrollbar.transform, typeof(Image)).GetComponent<Image>();
         Engine.Frame();
         Application.platform = RuntimePlatform.LinuxPlayer;
         Assert.Equal(hidden, !scrollbar.GetComponent<Scrollbar>().interactable);
         Assert.Equal(hidden ? 0 : 1, scrollbar.GetComponent<Image>().color.a);
+        Assert.Equal(hidden ? 0 : 1, handle.color.a);
     }
 }
