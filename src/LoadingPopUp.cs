@@ -12,12 +12,12 @@ public class LoadingPopUp : MonoBehaviour
     public void StartLoading(string text)
     {
         message.text = text;
-        SetProggres(0);
+        SetProgress(0);
         gameObject.SetActive(true);
     }
 
     /// <param name="value">From 0 to 1.</param>
-    public void SetProggres(float value)
+    public void SetProgress(float value)
     {
         progress.text = (int)(value * 100) + "%";
     }

@@ -80,14 +80,14 @@ public class ScenarioImporter : MonoBehaviour
         WWW www = new WWW(pathToFileList);
         while (!www.isDone)
         {
-            loadingPopup.SetProggres(www.progress * 0.7f);
+            loadingPopup.SetProgress(www.progress * 0.7f);
             yield return null;
         }
         if (www.error == null)
         {
             string jsons = www.text;
             JSONNode tempObject = JSON.Parse(jsons);
-            loadingPopup.SetProggres(0.75f);
+            loadingPopup.SetProgress(0.75f);
             yield return null;
             // Only .json entries in the listing become scenarios.
             foreach (KeyValuePair<string, JSONNode> scene in tempObject)
@@ -98,13 +98,13 @@ public class ScenarioImporter : MonoBehaviour
                     listOfJsons.Add(name);
                 }
             }
-            loadingPopup.SetProggres(0.8f);
+            loadingPopup.SetProgress(0.8f);
             yield return null;
             SetScenarios(listOfJsons);
             // The start button opens the selection screen only after the list loads; on failure it
             // falls back to the default scenario.
             startButton.onClick.AddListener(() => { scenarioSelectionScreen.SetActive(true); });
-            loadingPopup.SetProggres(1.0f);
+            loadingPopup.SetProgress(1.0f);
             yield return null;
             loadingPopup.FinishLoading();
             welcomeScreen.SetActive(true);
@@ -172,7 +172,7 @@ public class ScenarioImporter : MonoBehaviour
         WWW www = new WWW(pathToServer + scenario);
         while (!www.isDone)
         {
-            loadingPopup.SetProggres(www.progress * 0.7f);
+            loadingPopup.SetProgress(www.progress * 0.7f);
             Debug.Log(www.progress);
             yield return null;
         }
@@ -197,15 +197,15 @@ public class ScenarioImporter : MonoBehaviour
                 // Stop here so the game does not start with a scenario that failed to load.
                 yield break;
             }
-            loadingPopup.SetProggres(0.8f);
+            loadingPopup.SetProgress(0.8f);
             yield return null;
             // Clear the user state so a new scenario starts with no data from the previous one.
             UserInfo.getInstance().reset();
             Debug.Log("Finished reading json");
-            loadingPopup.SetProggres(0.9f);
+            loadingPopup.SetProgress(0.9f);
             yield return null;
             loadingPopup.FinishLoading();
-            loadingPopup.SetProggres(1.0f);
+            loadingPopup.SetProgress(1.0f);
             yield return null;
             loadingPopup.FinishLoading();
             StartGame();
