@@ -182,9 +182,9 @@ public class ScenarioImporter : MonoBehaviour
             {
                 Debug.Log("after new www, before yield");
                 Debug.Log("after yield, before text");
-                string scenaioJson = www.text;
+                string scenarioJson = www.text;
                 Debug.Log("after text");
-                JSONNode tempObject = JSON.Parse(scenaioJson);
+                JSONNode tempObject = JSON.Parse(scenarioJson);
                 Debug.Log("after parse");
                 // Parsing errors and invalid scenario content both fall to the catch below.
                 GameData.SetInstanceFromJson(tempObject);

@@ -406,12 +406,12 @@ namespace Assets.Scripts
                 return;
             }
 
-            int numOfProMptsUsed = currentPhase.getPromptsUsedCount();
+            int numOfPromptsUsed = currentPhase.getPromptsUsedCount();
 
             if (equalPrompts(currPrompt, prompt)) {
 
                 // The full 12 only when the number used equals the number of correct prompts.
-                if (numOfProMptsUsed == currentPhase.getNumberOfCorrectPrompts())
+                if (numOfPromptsUsed == currentPhase.getNumberOfCorrectPrompts())
                 {
                     // If the user only used the correct prompts.
                     userScore.UpdatePhaseInfo(Score.ElementNames.CommPrompts, 12, phaseNum);
@@ -419,7 +419,7 @@ namespace Assets.Scripts
                 }
                 // Otherwise the 12 points are split with integer division: 2 prompts give 6, 3
                 // give 4, and 4 or more give 0.
-                if(numOfProMptsUsed >= 4)
+                if(numOfPromptsUsed >= 4)
                 {
                     // If we have too many prompts.
                     userScore.UpdatePhaseInfo(Score.ElementNames.CommPrompts, 0, phaseNum);
@@ -427,14 +427,14 @@ namespace Assets.Scripts
                 {
                     // Split the score between the prompts, so when the user finishes all his/hers prompts (correct and wrong), he/she 
                     // will get a fair score.
-                    userScore.UpdatePhaseInfo(Score.ElementNames.CommPrompts, 12/numOfProMptsUsed, phaseNum);
+                    userScore.UpdatePhaseInfo(Score.ElementNames.CommPrompts, 12/numOfPromptsUsed, phaseNum);
                 }
             }
             else
             {
                 // A wrong prompt gives 12 / count while fewer than 3 are used, so 12 for the first
                 // and 6 for the second. From the third on it gives 0.
-                if(numOfProMptsUsed >= 3)
+                if(numOfPromptsUsed >= 3)
                 {
                     // If we have too many prompts.
                     // we can only have 2 correct prompt in certin phases
@@ -443,7 +443,7 @@ namespace Assets.Scripts
                 }
                 // Split the score between the prompts, so when the user finishes all his/hers prompts (correct and wrong), he/she 
                 // will get a fair score.
-                userScore.UpdatePhaseInfo(Score.ElementNames.CommPrompts, 12 / numOfProMptsUsed, phaseNum);
+                userScore.UpdatePhaseInfo(Score.ElementNames.CommPrompts, 12 / numOfPromptsUsed, phaseNum);
             }
         }
 
