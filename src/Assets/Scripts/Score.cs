@@ -262,10 +262,9 @@ namespace Assets.Scripts
         }
 
         /// <summary>
-        /// Counts tabs, including the two header tabs, not phases: 3 phases return 5.
-        /// UserInfo.getNumOfPhases returns only the phase count.
+        /// Counts tabs, including the two header tabs: 3 phases return 5.
         /// </summary>
-        public int GetNumOfPhases()
+        public int GetNumOfTabs()
         {
             return phaseScores.Length;
         }

@@ -111,7 +111,7 @@ namespace Assets.Scripts
         /// <returns>Total number of phases.</returns>
         public int getNumOfPhases()
         {
-            // Phases only. Score.GetNumOfPhases also counts the two header tabs.
+            // Phases only. Score.GetNumOfTabs also counts the two header tabs.
             return numOfPhases;
         }
 
