@@ -128,7 +128,7 @@ public class ResultScreen : MonoBehaviour
 
 
         //Create tabs
-        Text[] textElems = new Text[2];
+        Text[] textElems;
         // One tab per phase: the template phaseTab is reused for phase 1 and cloned under the same
         // parent for the rest.
         phaseTabPercentages = new Text[numOfPhases];
@@ -213,7 +213,7 @@ public class ResultScreen : MonoBehaviour
         int offset = 2;
 
         //overall results
-        totalScoreIndicator.text = "" + (float)((int)score.TotalGameScore) + "%";
+        totalScoreIndicator.text = "" + (int)score.TotalGameScore + "%";
 
         // The total score counts as a success from 80 upward, so 79.9 is shown in the fail color.
         totalScoreIndicator.color = score.TotalGameScore >= 80 ? successColor : failColor;
@@ -222,13 +222,13 @@ public class ResultScreen : MonoBehaviour
         numOfPhases = score.phaseScores.Length - offset;
 
         /** GearTab values: **/
-        score.phaseScores[0].TryGetValue(Score.ElementNames.TotalTabScore, out scoreval);
+        score.phaseScores[Score.ProtectiveWearIndex].TryGetValue(Score.ElementNames.TotalTabScore, out scoreval);
         // Truncate rather than round, so 87.6 is shown as "87%".
-        gearTabPercentage.text = "" + (float)((int)scoreval) + "%";
+        gearTabPercentage.text = "" + (int)scoreval + "%";
 
         /** PlacementTab values: **/
-        score.phaseScores[1].TryGetValue(Score.ElementNames.TotalTabScore, out scoreval);
-        placementTabPercentage.text = "" + (float)((int)scoreval) + "%";
+        score.phaseScores[Score.AvatarAndShieldingIndex].TryGetValue(Score.ElementNames.TotalTabScore, out scoreval);
+        placementTabPercentage.text = "" + (int)scoreval + "%";
 
 
         /** set arrays for finding values of phaseTabs **/
@@ -238,36 +238,36 @@ public class ResultScreen : MonoBehaviour
         for (int i = 0; i < numOfPhases; i++)
         {
             score.phaseScores[i + offset].TryGetValue(Score.ElementNames.TotalTabScore, out scoreval);
-            phaseTabScores[i] = (float)((int)scoreval);
+            phaseTabScores[i] = (int)scoreval;
         }
 
         /** Creating and inserting data for the gear Table **/
-        List<Score.ElementNames> names = new List<Score.ElementNames>(score.phaseScores[0].Keys);  //getting all keys of a specific phase - the phases must have the exact same keys (different order is fine)
+        List<Score.ElementNames> names = new List<Score.ElementNames>(score.phaseScores[Score.ProtectiveWearIndex].Keys);  //getting all keys of a specific phase - the phases must have the exact same keys (different order is fine)
         // Keys are taken from the gear entry, and each one makes a gear line unless it is marked
         // -1 or is the tab total.
         foreach (Score.ElementNames name in names)
         {
             /* elements marked -1 and the tab total are not relevant for this table */
-            if (score.phaseScores[0][name] != -1 && name != Score.ElementNames.TotalTabScore)
+            if (score.phaseScores[Score.ProtectiveWearIndex][name] != -1 && name != Score.ElementNames.TotalTabScore)
             {
                 GameObject temp = Instantiate(gearLine, gearTable.transform);
                 temp.GetComponentInChildren<Text>().text = Score.AddSpaces(name.ToString());
-                temp.GetComponentInChildren<SuccessIndicator>().SetIndicator(score.phaseScores[0][name] > 0);
+                temp.GetComponentInChildren<SuccessIndicator>().SetIndicator(score.phaseScores[Score.ProtectiveWearIndex][name] > 0);
             }
         }
         // The template line is hidden after cloning so only the real rows show.
         gearLine.gameObject.SetActive(false);
 
         /** Creating and inserting data for the placement Table **/
-        score.phaseScores[1].TryGetValue(Score.ElementNames.AvatarPlacement, out scoreval);
+        score.phaseScores[Score.AvatarAndShieldingIndex].TryGetValue(Score.ElementNames.AvatarPlacement, out scoreval);
         // A value counts as a success only if it is above zero; a missing key leaves scoreval at 0
         // and so counts as a fail.
         avatarPlacement.SetIndicator(scoreval > successThreshold);
 
 
-        score.phaseScores[1].TryGetValue(Score.ElementNames.TableShieldPlacement, out scoreval);
+        score.phaseScores[Score.AvatarAndShieldingIndex].TryGetValue(Score.ElementNames.TableShieldPlacement, out scoreval);
         tableShieldPlacement.SetIndicator(scoreval > successThreshold);
-        score.phaseScores[1].TryGetValue(Score.ElementNames.CielingShieldPlacement, out scoreval);
+        score.phaseScores[Score.AvatarAndShieldingIndex].TryGetValue(Score.ElementNames.CielingShieldPlacement, out scoreval);
         cielingShieldPlacement.SetIndicator(scoreval > successThreshold);
 
         /** Creating and inserting data for the phase Tables **/
