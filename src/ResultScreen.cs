@@ -256,7 +256,7 @@ public class ResultScreen : MonoBehaviour
             }
         }
         // The template line is hidden after cloning so only the real rows show.
-        gearLine.gameObject.SetActive(false);
+        gearLine.SetActive(false);
 
         /** Creating and inserting data for the placement Table **/
         score.phaseScores[Score.AvatarAndShieldingIndex].TryGetValue(Score.ElementNames.AvatarPlacement, out scoreval);

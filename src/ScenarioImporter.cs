@@ -231,7 +231,7 @@ public class ScenarioImporter : MonoBehaviour
         #region Change 1st person - Camera
         // The camera moves before the selection screen is shown and the transition animation
         // plays.
-        uiManager.gameObject.GetComponent<CameraHandler>().MoveToAvatar();
+        uiManager.GetComponent<CameraHandler>().MoveToAvatar();
         #endregion
 
         avatarSelectionScreen.SetActive(true);

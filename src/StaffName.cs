@@ -24,7 +24,7 @@ public class StaffName : MonoBehaviour {
 		}
 	  // The label is found by its path in the hierarchy: the avatar root, then Canvas, then
 	  // CharacterName.
-	  nameLabel= transform.parent.parent.Find("Canvas").transform.Find("CharacterName").GetComponent<Text>();
+	  nameLabel= transform.parent.parent.Find("Canvas").Find("CharacterName").GetComponent<Text>();
 	  nameLabel.text = transform.parent.parent.name;
         // The name is cut at the first underscore after index 0, so "Nurse_2" shows as "Nurse".
         if (nameLabel.text.IndexOf('_') > 0)
@@ -32,7 +32,7 @@ public class StaffName : MonoBehaviour {
             nameLabel.text = nameLabel.text.Substring(0, nameLabel.text.IndexOf('_'));
         }
 		if(transform.parent.parent.parent.Find("Spawn")!=null)
-			spawn = transform.parent.parent.parent.Find("Spawn").transform;
+			spawn = transform.parent.parent.parent.Find("Spawn");
 		else{
 			Debug.LogWarning("cannot find spawn location");
 		}
