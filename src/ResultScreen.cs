@@ -136,25 +136,25 @@ public class ResultScreen : MonoBehaviour
 
         for (int i = 0; i < numOfPhases; i++)
         {
-            GameObject temp;
+            GameObject tab;
             if (i != 0)
             {
-                temp = Instantiate(phaseTab, parent);
+                tab = Instantiate(phaseTab, parent);
             }
             else
             {
-                temp = phaseTab;
+                tab = phaseTab;
             }
-            textElems = temp.GetComponentsInChildren<Text>();
+            textElems = tab.GetComponentsInChildren<Text>();
             textElems[0].text = "Phase " + (i + 1);
             phaseTabPercentages[i] = textElems[1];
-            Toggle tempToggle = temp.GetComponent<Toggle>();
+            Toggle tabToggle = tab.GetComponent<Toggle>();
             // Copy the loop variable so each listener keeps its own phase index and not the last
             // value of i.
             int index = i;
-            tempToggle.onValueChanged.AddListener(delegate
+            tabToggle.onValueChanged.AddListener(delegate
             {
-                if (tempToggle.isOn)
+                if (tabToggle.isOn)
                 {
                     UpdateScoreBoard(index);
                     ShowPhaseTable();
@@ -250,9 +250,9 @@ public class ResultScreen : MonoBehaviour
             /* elements marked -1 and the tab total are not relevant for this table */
             if (score.phaseScores[Score.ProtectiveWearIndex][name] != -1 && name != Score.ElementNames.TotalTabScore)
             {
-                GameObject temp = Instantiate(gearLine, gearTable.transform);
-                temp.GetComponentInChildren<Text>().text = Score.AddSpaces(name.ToString());
-                temp.GetComponentInChildren<SuccessIndicator>().SetIndicator(score.phaseScores[Score.ProtectiveWearIndex][name] > 0);
+                GameObject line = Instantiate(gearLine, gearTable.transform);
+                line.GetComponentInChildren<Text>().text = Score.AddSpaces(name.ToString());
+                line.GetComponentInChildren<SuccessIndicator>().SetIndicator(score.phaseScores[Score.ProtectiveWearIndex][name] > 0);
             }
         }
         // The template line is hidden after cloning so only the real rows show.

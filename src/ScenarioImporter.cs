@@ -86,11 +86,11 @@ public class ScenarioImporter : MonoBehaviour
         if (www.error == null)
         {
             string jsons = www.text;
-            JSONNode tempObject = JSON.Parse(jsons);
+            JSONNode fileList = JSON.Parse(jsons);
             loadingPopup.SetProgress(0.75f);
             yield return null;
             // Only .json entries in the listing become scenarios.
-            foreach (KeyValuePair<string, JSONNode> scene in tempObject)
+            foreach (KeyValuePair<string, JSONNode> scene in fileList)
             {
                 string name = scene.Value["name"].Value;
                 if (name.EndsWith(".json"))
@@ -128,17 +128,17 @@ public class ScenarioImporter : MonoBehaviour
     public void SetScenarios(List<string> scenarios)
     {
         /* Create the scenario button for the example scenario */
-        Button temp = Instantiate(scenarioButton, scenariosGrid);
+        Button defaultButton = Instantiate(scenarioButton, scenariosGrid);
         // The built-in default is always listed first, ahead of the downloaded scenarios.
-        temp.GetComponentInChildren<Text>().text = "Endovascular Aneurysm Repair";
-        temp.onClick.AddListener(() => { LoadDefaultScenario(); });
+        defaultButton.GetComponentInChildren<Text>().text = "Endovascular Aneurysm Repair";
+        defaultButton.onClick.AddListener(() => { LoadDefaultScenario(); });
         /* Create the rest of the buttons from the list */
         foreach (string scenario in scenarios)
         {
-            Button tempButton = Instantiate(scenarioButton, scenariosGrid);
+            Button button = Instantiate(scenarioButton, scenariosGrid);
             // The button label is the file name up to its first dot, so "a.b.json" shows as "a".
-            tempButton.GetComponentInChildren<Text>().text = scenario.Substring(0, scenario.IndexOf('.'));
-            tempButton.onClick.AddListener(() => { SelectScenario(scenario); });
+            button.GetComponentInChildren<Text>().text = scenario.Substring(0, scenario.IndexOf('.'));
+            button.onClick.AddListener(() => { SelectScenario(scenario); });
         }
         /* Destroy the template button we use for creating the other buttons */
         Destroy(scenarioButton.gameObject);
@@ -184,10 +184,10 @@ public class ScenarioImporter : MonoBehaviour
                 Debug.Log("after yield, before text");
                 string scenarioJson = www.text;
                 Debug.Log("after text");
-                JSONNode tempObject = JSON.Parse(scenarioJson);
+                JSONNode scenarioNode = JSON.Parse(scenarioJson);
                 Debug.Log("after parse");
                 // Parsing errors and invalid scenario content both fall to the catch below.
-                GameData.SetInstanceFromJson(tempObject);
+                GameData.SetInstanceFromJson(scenarioNode);
             }
             catch (System.Exception e)
             {
